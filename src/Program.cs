@@ -57,11 +57,11 @@ namespace UniteTexttoSpeech
                     if (cmd["path"] != null)
                     {
                         // The path is everything between "-path" and the last "-vol", so "-path"
-                        // must be followed by "-vol" in the command line; the leading space after
-                        // "-path" stays in the value.
+                        // must be followed by "-vol" in the command line; the spaces around the
+                        // path are dropped.
                         int start = Arguments.ToString().LastIndexOf("-path") + 5;
                         int end = Arguments.ToString().LastIndexOf("-vol");
-                        address = Arguments.Substring(start, end - start);
+                        address = Arguments.Substring(start, end - start).Trim();
                         address = address.Replace(@"\n", "\n");
                     }
 
