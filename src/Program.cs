@@ -11,7 +11,7 @@ namespace UniteTexttoSpeech
         {
             try
             {    // Initialize a new instance of the SpeechSynthesizer.
-                SpeechSynthesizer synth = new SpeechSynthesizer();
+                using SpeechSynthesizer synth = new SpeechSynthesizer();
 
                 #region  instiate the variables
 

@@ -59,7 +59,7 @@ namespace System.Speech.Synthesis
         public VoiceInfo VoiceInfo { get; }
     }
 
-    public class SpeechSynthesizer
+    public class SpeechSynthesizer : IDisposable
     {
         private int rate;
         private int volume = 100;
@@ -99,6 +99,8 @@ namespace System.Speech.Synthesis
             this.path = path;
             format = formatInfo;
         }
+
+        public void Dispose() { }
 
         public void Speak(string textToSpeak)
         {
