@@ -15,7 +15,7 @@ namespace UniteTexttoSpeech
 
                 #region  instiate the variables
 
-                var intialSpeechEngine = synth.GetInstalledVoices();
+                var installedVoices = synth.GetInstalledVoices();
                 string speechtext = string.Empty;
                 string address = string.Empty;
                 string volume = string.Empty;
@@ -29,12 +29,12 @@ namespace UniteTexttoSpeech
                 {
                     // Names are joined with "$#$" and no separator follows the last one.
                     string VoiceList = string.Empty;
-                    for (int i = 0; i < intialSpeechEngine.Count; i++)
+                    for (int i = 0; i < installedVoices.Count; i++)
                     {
-                        if (i == intialSpeechEngine.Count - 1)
-                            VoiceList += intialSpeechEngine[i].VoiceInfo.Name;
+                        if (i == installedVoices.Count - 1)
+                            VoiceList += installedVoices[i].VoiceInfo.Name;
                         else
-                            VoiceList += intialSpeechEngine[i].VoiceInfo.Name + "$#$";
+                            VoiceList += installedVoices[i].VoiceInfo.Name + "$#$";
                     }
                     Console.WriteLine(VoiceList);
                 }
