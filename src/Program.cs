@@ -46,8 +46,8 @@ namespace UniteTexttoSpeech
                         // The text is sliced out of the joined arguments between "-speechtext" and
                         // the last "-path", so it may contain spaces; 11 is the length of
                         // "-speechtext". This requires "-path" to come after the text.
-                        int start = Arguments.ToString().LastIndexOf("-speechtext") + 11;
-                        int end = Arguments.ToString().LastIndexOf("-path");
+                        int start = Arguments.LastIndexOf("-speechtext") + 11;
+                        int end = Arguments.LastIndexOf("-path");
                         speechtext = Arguments.Substring(start, end - start);
                         // A literal backslash-n typed on the command line becomes a real line
                         // break.
@@ -59,8 +59,8 @@ namespace UniteTexttoSpeech
                         // The path is everything between "-path" and the last "-vol", so "-path"
                         // must be followed by "-vol" in the command line; the spaces around the
                         // path are dropped.
-                        int start = Arguments.ToString().LastIndexOf("-path") + 5;
-                        int end = Arguments.ToString().LastIndexOf("-vol");
+                        int start = Arguments.LastIndexOf("-path") + 5;
+                        int end = Arguments.LastIndexOf("-vol");
                         address = Arguments.Substring(start, end - start).Trim();
                         address = address.Replace(@"\n", "\n");
                     }
@@ -80,7 +80,7 @@ namespace UniteTexttoSpeech
                         // The voice name runs to the end of the joined line, so "-voice" must come
                         // last; 7 skips "-voice" plus one space, and the final trailing space from
                         // GetArguments is dropped.
-                        int start = Arguments.ToString().LastIndexOf("-voice") + 7;
+                        int start = Arguments.LastIndexOf("-voice") + 7;
                         voice = Arguments.Substring(start, Arguments.Length - start - 1);
                         voice = voice.Replace(@"\n", "\n");
                     }
@@ -111,7 +111,7 @@ namespace UniteTexttoSpeech
             string Arguments = string.Empty;
             for (int i = 0; i < args.Length; i++)
             {
-                Arguments += args[i].ToString() + " ";
+                Arguments += args[i] + " ";
             }
             return Arguments;
         }
